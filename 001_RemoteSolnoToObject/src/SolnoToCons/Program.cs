@@ -15,7 +15,7 @@ namespace SolnoToCons
             // The client channel has to be registered before the proxy is obtained and called, or
             // the ipc URL cannot be resolved.
             IpcClientChannel ipcC = new IpcClientChannel();
-            ChannelServices.RegisterChannel(ipcC, true);
+            ChannelServices.RegisterChannel(ipcC, Type.GetType("Mono.Runtime") == null);
 
             SolnoToInfo DMInfo = (SolnoToInfo)Activator.GetObject(typeof(SolnoToInfo),
                 "ipc://dotmatixremote/message");

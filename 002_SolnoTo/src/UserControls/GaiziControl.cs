@@ -1,6 +1,6 @@
 namespace SolnoTo.UserControls
 {
-    using SolnoTo.DataSet.GaiziDataSet;
+    using static SolnoTo.DataSet.GaiziDataSet;
     using SolnoTo.SubClass;
     using System;
     using System.ComponentModel;

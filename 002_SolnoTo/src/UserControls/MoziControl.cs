@@ -386,6 +386,9 @@ namespace SolnoTo.UserControls
         {
             var sjis = Encoding.GetEncoding("Shift_JIS");
             var moji = sjis.GetBytes(this._moziItem.Mozi);
+            // A lone one-byte character is followed by a zero byte, so that after the reversal
+            // moji[1] holds it and asc is read from two bytes.
+            if (moji.Length == 1) moji = new byte[] { moji[0], 0 };
 
             // The bytes are reversed because BitConverter reads little-endian on Windows. This way
             // the first Shift_JIS byte becomes the high byte. Example: lead byte 0x88 and trail
