@@ -14,12 +14,19 @@ with open(sys.argv[1]) as hexfile:
 
 
 def row(sjis, width, raw):
-    char = raw.decode('cp932', errors='ignore')
-    bits = glyphs.get(ord(char)) if len(char) == 1 else None
-    if bits is None or len(bits) != width * 4:
+    try:
+        char = raw.decode('cp932')
+    except UnicodeDecodeError:
         return ''
-    step = width // 4
-    cols = ''.join('<R%d>%d</R%d>' % (i, int(bits[i * step:(i + 1) * step], 16), i) for i in range(16))
+    bits = glyphs.get(ord(char)) if len(char) == 1 else None
+    if bits is None:
+        return ''
+    step = len(bits) // 16
+    # A narrow glyph for a full-width code is centred in its 16 columns.
+    shift = 4 if width == 16 and step == 2 else 0
+    if step * 4 > width:
+        return ''
+    cols = ''.join('<R%d>%d</R%d>' % (i, int(bits[i * step:(i + 1) * step], 16) << shift, i) for i in range(16))
     return '<TFONT><SjisID>%d</SjisID>%s</TFONT>\n' % (sjis, cols)
 
 
