@@ -142,15 +142,20 @@ namespace SolnoTo
              */
             string strSorce = txtPath.Text;
             string strDestPath = ConfigClass.SaveFolder;
+            string strTempPath = strDestPath + ".restore";
 
+            // The backup is copied beside the settings folder first, so a copy that fails, or the
+            // settings folder itself chosen as the backup, leaves the settings as they were.
+            if (System.IO.Directory.Exists(strTempPath))
+                System.IO.Directory.Delete(strTempPath, true);
+            RestoreForm.CopyDirectory(strSorce, strTempPath, true);
             if (System.IO.Directory.Exists(ConfigClass.SaveFolder))
             {
-                // The settings folder is removed first so that files missing from the backup do
-                // not survive. CopyDirectory then recreates the folder and copies everything with
-                // overwrite.
+                // The settings folder is then removed so that files missing from the backup do
+                // not survive, and the copy takes its place.
                 System.IO.Directory.Delete(ConfigClass.SaveFolder, true);
             }
-            RestoreForm.CopyDirectory(strSorce, strDestPath, true);
+            System.IO.Directory.Move(strTempPath, strDestPath);
 
             // button1 lies just below the 205-pixel client area, so it is never seen. Clicking it
             // in code shows the completion message, and its DialogResult of OK then closes the

@@ -174,12 +174,15 @@ namespace SolnoTo
             if (rbtnSD.Checked) // / SDカード
             {
                 // A non-empty _clientList means network links are open, so switching to SD card
-                // goes ahead only if the user agrees to stop them.
+                // goes ahead only if the user agrees to stop them; otherwise the dialog stays open.
                 if (_mform._clientList.Count > 0)
                 {
                     Ret = MessageBox.Show("ネットワークが接続されています。" + '\r' + '\n' + "接続されたままですと、SDカードへの切り替えは出来ません。" + '\r' + '\n' + "ネットワーク通信を停止してもよろしいでしょうか？", "ネットワーク切断の確認", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                     if (Ret == DialogResult.No)
+                    {
+                        DialogResult = DialogResult.None;
                         return;
+                    }
                     // Runs the main form's stop button handler before SD-card mode is recorded.
                     _mform.btnStop.PerformClick();
                 }

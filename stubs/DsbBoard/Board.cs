@@ -26,7 +26,7 @@ namespace DsbBoard
         private byte _outSeq;
         private byte _inSeq;
 
-        // Settings it holds, laid out as the program reads an upload (0x82), by item * 256 + number.
+        // Settings it holds, uploaded (0x82) in the layout it was sent them, by item * 256 + number.
         private readonly Dictionary<int, byte[]> _uploads = new Dictionary<int, byte[]>();
 
         // The last message (0x21) and the setting frames (0x32) it was sent, by item * 256 + number.
@@ -38,8 +38,10 @@ namespace DsbBoard
         {
             _stream = stream;
             _serial = serial;
-            foreach (int key in new[] { 0x101, 0x201, 0x401, 0x402 })
-                _uploads[key] = new byte[40];
+            _uploads[0x101] = new byte[32];
+            _uploads[0x201] = new byte[56];
+            _uploads[0x401] = new byte[48];
+            _uploads[0x402] = new byte[48];
         }
 
         public static void Main(string[] args)
@@ -125,26 +127,8 @@ namespace DsbBoard
             byte[] r = Exchange(Frame(0x32, 16, item, num));
             Received[item * 256 + num] = r;
 
-            if (item == 1)
-                Array.Copy(r, 12, _uploads[0x101], 12, 3);
-            else if (item == 2)
-            {
-                Array.Copy(r, 12, _uploads[0x201], 12, 22);
-                _uploads[0x201][34] = r[42];
-            }
-            else if (item == 4)
-            {
-                byte[] u = _uploads[0x400 + num];
-                u[12] = r[12];
-                Array.Copy(r, 20, u, 20, 4);
-                // Each effect word is read back as the bits of byte 28 followed by two bits of byte 29.
-                for (int k = 28; k < 36; k += 2)
-                {
-                    int word = r[k] + r[k + 1] * 256;
-                    u[k] = (byte)(word >> 2);
-                    u[k + 1] = (byte)(word & 3);
-                }
-            }
+            if (_uploads.ContainsKey(item * 256 + num))
+                _uploads[item * 256 + num] = r;
 
             if (item == 11)
             {
@@ -161,7 +145,7 @@ namespace DsbBoard
             foreach (KeyValuePair<int, byte[]> upload in _uploads)
             {
                 byte[] f = Frame(0x82, upload.Value.Length, upload.Key >> 8, upload.Key & 0xFF);
-                Array.Copy(upload.Value, 12, f, 12, 24);
+                Array.Copy(upload.Value, 12, f, 12, upload.Value.Length - 15);
                 Exchange(f);
                 Console.WriteLine("0x82 項目 {0} 番号 {1} を送りました", upload.Key >> 8, upload.Key & 0xFF);
             }

@@ -55,6 +55,7 @@ namespace SolnoTo.Tests
             d.SerialNo = 5;
             d.UserLev.Speed = ScrollSp.Slow;
             d.UserLev.Splash = true;
+            d.UserLev.GaibuShowSec[7] = 9;
             d.EDamCh[0].RS485ID = 7;
             d.EDamCh[0].Keihou1.EffType = Effect.Blink;
             d.EDamCh[0].Keihou1.Color = EffColor.Red;
@@ -101,6 +102,7 @@ namespace SolnoTo.Tests
             Assert.Equal(4, d.ModuleCount);
             Assert.Equal(ScrollSp.Slow, d.UserLev.Speed);
             Assert.True(d.UserLev.Splash);
+            Assert.Equal(9, d.UserLev.GaibuShowSec[7]);
             Assert.Equal(7, d.EDamCh[0].RS485ID);
             Assert.Equal(Effect.Blink, d.EDamCh[0].Keihou1.EffType);
             Assert.Equal(EffColor.Red, d.EDamCh[0].Keihou1.Color);
@@ -154,6 +156,11 @@ namespace SolnoTo.Tests
 
                 Send(raw.GetStream(), 1, 1, 2);
                 Assert.True(Wait(() => f.labState.Text == "止"));
+
+                // The board is dropped, so it is served again when it reconnects.
+                raw.GetStream().ReadTimeout = 5000;
+                Assert.Equal(0, raw.GetStream().Read(new byte[28], 0, 28));
+                Assert.True(Wait(() => f._clientList.Count == 0));
             }
             Assert.True(Wait(() => Logged(f, "シリアル番号が一致しません。")));
         }

@@ -104,6 +104,30 @@ namespace SolnoTo.Tests
             Assert.Equal(2, ConfigClass.DataExchange);
         }
 
+        [Fact]
+        public void RefusedDisconnectKeepsTheBoardAndSavesNoMode()
+        {
+            MainForm f = OpenMainForm();
+            ConnectBoard(f, 1);
+            DialogResult result = DialogResult.None;
+            Answering(() => Find<Button>(f, "btnMode").PerformClick(), form =>
+            {
+                if (form is SDNET_SelectForm)
+                {
+                    Find<Button>(form, "btnOK").PerformClick();
+                    result = form.DialogResult;
+                    if (result == DialogResult.None)
+                        form.DialogResult = DialogResult.Cancel;
+                }
+                else
+                    form.DialogResult = DialogResult.No;
+            });
+
+            Assert.NotEqual(DialogResult.OK, result);
+            Assert.Single(f._clientList);
+            Assert.False(File.Exists(Path.Combine(ConfigClass.SaveFolder, ConfigClass.ModeFile)));
+        }
+
         private List<string> Restore(MainForm f, string folder)
         {
             return Answering(() => Find<Button>(f, "btnRestore").PerformClick(), form =>
@@ -133,6 +157,10 @@ namespace SolnoTo.Tests
 
             Restore(f, Path.Combine(Temp, "backup", "EB-BELTELIO"));
             Assert.Equal("新", ConfigClass.NowData.Lines[0].Items[0].Mozi);
+            Assert.Contains("{新}", File.ReadAllText(Path.Combine(ConfigClass.SaveFolder, ConfigClass.SettingFile), Sjis));
+
+            // The settings folder itself chosen as the backup keeps its settings.
+            Restore(f, ConfigClass.SaveFolder);
             Assert.Contains("{新}", File.ReadAllText(Path.Combine(ConfigClass.SaveFolder, ConfigClass.SettingFile), Sjis));
         }
 

@@ -86,11 +86,13 @@ namespace RemoteSolnoToObject
         {
             // With no subscriber the call does nothing and returns normally, so the sender cannot
             // tell whether anyone received the message.
-            if (mCallEvent != null)
+            // The field is read once, so a subscriber removed meanwhile cannot leave it null.
+            CallEventHandler callEvent = mCallEvent;
+            if (callEvent != null)
             {
                 // Handlers run synchronously on the calling thread. An exception in any handler
                 // stops the remaining ones and propagates back to the remote caller.
-                mCallEvent(new SolnoToInfoEventArg(
+                callEvent(new SolnoToInfoEventArg(
                     serial, mozi, color, dFlag, tFlag, life, keihou));
             }
         }

@@ -495,7 +495,7 @@ namespace SolnoTo.SubClass {
             sb.Append(item.ServerAdressName + path);
 
             b.Append(sb.ToString());
-            b.AppendLine(CheckSum(sb.ToString()));
+            b.AppendLine(CheckSumZen(sb.ToString()));
 
             return b.ToString();
         }
@@ -1241,8 +1241,8 @@ namespace SolnoTo.SubClass {
 
         /// <summary>
         /// XOR of the Shift_JIS bytes, so full-width characters count as their two encoded bytes.
-        /// Character and segment lines must be written with this method, because the reader
-        /// verifies data lines with it.
+        /// Character, segment and network lines must be written with this method, because the
+        /// reader verifies data lines with it.
         /// </summary>
         private static string CheckSumZen(string str) {
 

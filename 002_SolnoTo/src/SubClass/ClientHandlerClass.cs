@@ -273,7 +273,7 @@ namespace SolnoTo.SubClass
                             _form.BeginInvoke(new LogMessageDelegate(_form.LogMessage), new object[] { "コマンド" + String.Format("{0:X2}", STATUS_ID) + "を受信....." });
                             sendFlag = StatusCommSend();
                             if (!sendFlag)
-                                _form.labState.Text = "止";
+                                _form.BeginInvoke(new MethodInvoker(delegate { _form.labState.Text = "止"; }));
                         }
                         else if (DATA_UP_ID == _buf[1])
                         {
@@ -311,7 +311,14 @@ namespace SolnoTo.SubClass
 
                     if (sendFlag)
                         _stream.BeginRead(_buf, 0, _buf.Length, new AsyncCallback(this.OnReadComplete), null);
+                    else
+                    {
+                        // Nothing was answered, so the board is dropped and served again when it
+                        // reconnects.
+                        _form.BeginInvoke(new DelClientDelegate(_form.DeleteClient), new object[] { this });
 
+                        StopRead();
+                    }
                 }
                 else
                 {
@@ -629,6 +636,7 @@ namespace SolnoTo.SubClass
             }
             catch
             {
+                _form.BeginInvoke(new LogMessageDelegate(_form.LogMessage), new object[] { "コマンド" + String.Format("{0:X}", comm) + "応答を送信中に例外が発生しました。" });
                 return false;
             }
         }
@@ -711,6 +719,8 @@ namespace SolnoTo.SubClass
                 }
 
             }
+            else
+                return false;
 
             byte[] Buffer = new byte[16];
 
@@ -1142,7 +1152,7 @@ namespace SolnoTo.SubClass
             ConfigClass.NowData.UserLev.EDamMode = Convert.ToBoolean(_buf[15]);
             ConfigClass.NowData.UserLev.PatternH[0] = _buf[16];
             ConfigClass.NowData.UserLev.PatternL[0] = _buf[17];
-            ConfigClass.NowData.UserLev.Splash = Convert.ToBoolean(_buf[34]);
+            ConfigClass.NowData.UserLev.Splash = Convert.ToBoolean(_buf[42]);
 
             int num = 18;
             for (int i = 1; i < 9; i++)
@@ -1155,6 +1165,10 @@ namespace SolnoTo.SubClass
                 ConfigClass.NowData.UserLev.PatternL[i] = _buf[num];
                 num++;
             }
+            for (int i = 0; i < 8; i++)
+            {
+                ConfigClass.NowData.UserLev.GaibuShowSec[i] = _buf[34 + i];
+            }
         }
 
         private void SetEDamComm(Byte num)
@@ -1166,27 +1180,27 @@ namespace SolnoTo.SubClass
             ConfigClass.NowData.EDamCh[num - 1].Keihou3.LinkNum = _buf[22];
             ConfigClass.NowData.EDamCh[num - 1].Keihou4.LinkNum = _buf[23];
 
-            string st1_1 = Convert.ToString(_buf[28], 2).PadLeft(2, '0');
+            string st1_1 = Convert.ToString(_buf[28], 2).PadLeft(8, '0');
             string st1_2 = Convert.ToString(_buf[29], 2).PadLeft(2, '0');
-            int st1 = Convert.ToInt32(st1_1 + st1_2, 2);
+            int st1 = Convert.ToInt32(st1_2 + st1_1, 2);
             ConfigClass.NowData.EDamCh[num - 1].Keihou1.EffType = AssistClass.NumToEffect(st1);
             ConfigClass.NowData.EDamCh[num - 1].Keihou1.Color = AssistClass.NumToEffColor(st1);
 
-            string st2_1 = Convert.ToString(_buf[30], 2).PadLeft(2, '0');
+            string st2_1 = Convert.ToString(_buf[30], 2).PadLeft(8, '0');
             string st2_2 = Convert.ToString(_buf[31], 2).PadLeft(2, '0');
-            int st2 = Convert.ToInt32(st2_1 + st2_2, 2);
+            int st2 = Convert.ToInt32(st2_2 + st2_1, 2);
             ConfigClass.NowData.EDamCh[num - 1].Keihou2.EffType = AssistClass.NumToEffect(st2);
             ConfigClass.NowData.EDamCh[num - 1].Keihou2.Color = AssistClass.NumToEffColor(st2);
 
-            string st3_1 = Convert.ToString(_buf[32], 2).PadLeft(2, '0');
+            string st3_1 = Convert.ToString(_buf[32], 2).PadLeft(8, '0');
             string st3_2 = Convert.ToString(_buf[33], 2).PadLeft(2, '0');
-            int st3 = Convert.ToInt32(st3_1 + st3_2, 2);
+            int st3 = Convert.ToInt32(st3_2 + st3_1, 2);
             ConfigClass.NowData.EDamCh[num - 1].Keihou3.EffType = AssistClass.NumToEffect(st3);
             ConfigClass.NowData.EDamCh[num - 1].Keihou3.Color = AssistClass.NumToEffColor(st3);
 
-            string st4_1 = Convert.ToString(_buf[34], 2).PadLeft(2, '0');
+            string st4_1 = Convert.ToString(_buf[34], 2).PadLeft(8, '0');
             string st4_2 = Convert.ToString(_buf[35], 2).PadLeft(2, '0');
-            int st4 = Convert.ToInt32(st4_1 + st4_2, 2);
+            int st4 = Convert.ToInt32(st4_2 + st4_1, 2);
             ConfigClass.NowData.EDamCh[num - 1].Keihou4.EffType = AssistClass.NumToEffect(st4);
             ConfigClass.NowData.EDamCh[num - 1].Keihou4.Color = AssistClass.NumToEffColor(st4);
         }

@@ -27,6 +27,10 @@ namespace SolnoTo.UserControls
             {
                 this.components.Dispose();
             }
+            if (disposing)
+            {
+                this._GaiziBmp.Dispose();
+            }
             base.Dispose(disposing);
         }
 
@@ -50,11 +54,13 @@ namespace SolnoTo.UserControls
                     }
                     // Columns go to bitmap x 1..16 and rows to y 0..15.
                     g.FillRectangle(brush, x + 1, y, 1, 1);
+                    brush.Dispose();
                 }
                 else if (num4 == 1)
                 {
                     brush = new SolidBrush(Color.Green);
                     g.FillRectangle(brush, x + 1, y, 1, 1);
+                    brush.Dispose();
                 }
                 x++;
             }

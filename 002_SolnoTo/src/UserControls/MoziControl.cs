@@ -68,6 +68,11 @@ namespace SolnoTo.UserControls
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                this._mainBmp.Dispose();
+                this._blinkBmp.Dispose();
+            }
             base.Dispose(disposing);
         }
 
@@ -158,8 +163,8 @@ namespace SolnoTo.UserControls
                     Invalidate();
                 }
 
-                // Only these effects use the overlay frame. For the others, _blinkBmp keeps its
-                // last contents and pnlFront is never toggled.
+                // Only these effects use the overlay frame. For the others it is hidden, so that no
+                // frame of an earlier character covers this one.
                 if (this._moziItem.EffType == Effect.Blink ||
                     this._moziItem.EffType == Effect.RevToBack ||
                     this._moziItem.EffType == Effect.RevToMozi)
@@ -176,6 +181,8 @@ namespace SolnoTo.UserControls
                         this.pnlFront.Invalidate();
                     }
                 }
+                else
+                    this.pnlFront.Visible = false;
 
                 // In direct mode the stop position is fixed at 0 and the pause length is not
                 // recomputed.
@@ -419,6 +426,8 @@ namespace SolnoTo.UserControls
                 {
                     // 2バイト文字かどうか
                     int length = sjis.GetByteCount(this._moziItem.Mozi);
+                    // No right half of an earlier pair is left for a single character.
+                    this._rows[1] = null;
 
                     if (length == 1)
                         this._rows[0] = AssistClass.GetFontRow(moji[1]);
@@ -466,7 +475,7 @@ namespace SolnoTo.UserControls
                     if (this._moziItem.EffType == Effect.RevToMozi)
                     {
                         // 黒
-                        mainBrush = Brushes.Black;
+                        mainBrush = new SolidBrush(Color.Black);
                         effBrush = new SolidBrush(this._moziCol);
                     }
                     else
@@ -546,6 +555,9 @@ namespace SolnoTo.UserControls
                     LineDraw(Convert.ToString(this._rows[0].R14, 2).PadLeft(8, '0') + Convert.ToString(this._rows[1].R14, 2).PadLeft(8, '0'), MOZI_SIZE * 14, g, mainBrush, effBrush);
                     LineDraw(Convert.ToString(this._rows[0].R15, 2).PadLeft(8, '0') + Convert.ToString(this._rows[1].R15, 2).PadLeft(8, '0'), MOZI_SIZE * 15, g, mainBrush, effBrush);
             }
+
+            mainBrush.Dispose();
+            effBrush.Dispose();
         }
 
         /// <summary>
@@ -625,6 +637,10 @@ namespace SolnoTo.UserControls
                             DotDraw(MOZI_SIZE * x, MOZI_SIZE * y, g, oBrush);
                     }
             }
+
+            gBrush.Dispose();
+            rBrush.Dispose();
+            oBrush.Dispose();
         }
 
         /// <summary>
