@@ -9,7 +9,6 @@ namespace SolnoTo.SubClass
     using System.Windows.Forms;
     using System.Collections;
 
-    using SolnoTo.SubClass;
     using SolnoTo.DataSet;
 
     public class ClientHandlerClass
@@ -401,31 +400,31 @@ namespace SolnoTo.SubClass
 
                     //時計用
                     string calData;
-                    string Year = DateTime.Today.Year.ToString();
-                    int a = int.Parse(Year.Substring(2, 2));
-                    string min = Convert.ToString(a, 2).PadLeft(7, '0');
-                    int b = DateTime.Today.Month;
-                    string hour = Convert.ToString(b, 2).PadLeft(4, '0');
-                    int c = DateTime.Today.Day;
-                    string day = Convert.ToString(c, 2).PadLeft(5, '0');
-                    int d = (int)DateTime.Today.DayOfWeek;
-                    string sec = Convert.ToString(d, 2).PadLeft(3, '0');
+                    string yearText = DateTime.Today.Year.ToString();
+                    int year = int.Parse(yearText.Substring(2, 2));
+                    string yearBits = Convert.ToString(year, 2).PadLeft(7, '0');
+                    int month = DateTime.Today.Month;
+                    string monthBits = Convert.ToString(month, 2).PadLeft(4, '0');
+                    int day = DateTime.Today.Day;
+                    string dayBits = Convert.ToString(day, 2).PadLeft(5, '0');
+                    int dayOfWeek = (int)DateTime.Today.DayOfWeek;
+                    string dayOfWeekBits = Convert.ToString(dayOfWeek, 2).PadLeft(3, '0');
 
-                    calData = min + hour + day + sec + "0000000000000";
+                    calData = yearBits + monthBits + dayBits + dayOfWeekBits + "0000000000000";
 
                     sendData[8] = Convert.ToByte(calData.Substring(0, 8), 2);
                     sendData[9] = Convert.ToByte(calData.Substring(8, 8), 2);
                     sendData[10] = Convert.ToByte(calData.Substring(16, 8), 2);
                     sendData[11] = Convert.ToByte(calData.Substring(24, 8), 2);
 
-                    int ee = DateTime.Now.Hour;
-                    string sim = Convert.ToString(ee, 2).PadLeft(5, '0');
-                    int ff = DateTime.Now.Minute;
-                    string cal = Convert.ToString(ff, 2).PadLeft(6, '0');
-                    int gg = DateTime.Now.Second;
-                    string siv = Convert.ToString(gg, 2).PadLeft(6, '0');
+                    int hour = DateTime.Now.Hour;
+                    string hourBits = Convert.ToString(hour, 2).PadLeft(5, '0');
+                    int minute = DateTime.Now.Minute;
+                    string minuteBits = Convert.ToString(minute, 2).PadLeft(6, '0');
+                    int second = DateTime.Now.Second;
+                    string secondBits = Convert.ToString(second, 2).PadLeft(6, '0');
 
-                    string calData2 = sim + cal + siv + "000000000000000";
+                    string calData2 = hourBits + minuteBits + secondBits + "000000000000000";
 
                     sendData[12] = Convert.ToByte(calData2.Substring(0, 8), 2);
                     sendData[13] = Convert.ToByte(calData2.Substring(8, 8), 2);
@@ -444,8 +443,8 @@ namespace SolnoTo.SubClass
                     }
                     sendData[25] = csData;
 
-                    sendData[26] = (byte)0x0D;
-                    sendData[27] = (byte)0x0A;
+                    sendData[26] = 0x0D;
+                    sendData[27] = 0x0A;
 
                     _stream.Write(sendData, 0, sendData.Length);
 
@@ -531,8 +530,8 @@ namespace SolnoTo.SubClass
                     }
                     sendData[417] = csData;
 
-                    sendData[418] = (byte)0x0D;
-                    sendData[419] = (byte)0x0A;
+                    sendData[418] = 0x0D;
+                    sendData[419] = 0x0A;
 
                     _stream.Write(sendData, 0, sendData.Length);
 
@@ -613,8 +612,8 @@ namespace SolnoTo.SubClass
                     }
                     sendData[57] = csData;
 
-                    sendData[58] = (byte)0x0D;
-                    sendData[59] = (byte)0x0A;
+                    sendData[58] = 0x0D;
+                    sendData[59] = 0x0A;
 
                     _stream.Write(sendData, 0, sendData.Length);
 
@@ -630,7 +629,7 @@ namespace SolnoTo.SubClass
                 }
                 else
                 {
-                    _form.BeginInvoke(new LogMessageDelegate(_form.LogMessage), new object[] { "シリアル番号が一致しません。" + _serial.ToString() + "<>" + tSerial.ToString() });
+                    _form.BeginInvoke(new LogMessageDelegate(_form.LogMessage), new object[] { "シリアル番号が一致しません。" + _serial + "<>" + tSerial });
                     return false;
                 }
             }
@@ -740,8 +739,8 @@ namespace SolnoTo.SubClass
             }
             Buffer[13] = csData;
 
-            Buffer[14] = (byte)0x0D;
-            Buffer[15] = (byte)0x0A;
+            Buffer[14] = 0x0D;
+            Buffer[15] = 0x0A;
 
             _stream.Write(Buffer, 0, Buffer.Length);
 
@@ -777,8 +776,8 @@ namespace SolnoTo.SubClass
             }
             Buffer[29] = csData;
 
-            Buffer[30] = (byte)0x0D;
-            Buffer[31] = (byte)0x0A;
+            Buffer[30] = 0x0D;
+            Buffer[31] = 0x0A;
 
             return Buffer;
         }
@@ -833,8 +832,8 @@ namespace SolnoTo.SubClass
             }
             Buffer[53] = csData;
 
-            Buffer[54] = (byte)0x0D;
-            Buffer[55] = (byte)0x0A;
+            Buffer[54] = 0x0D;
+            Buffer[55] = 0x0A;
 
             Debug.WriteLine(BitConverter.ToString(Buffer));
 
@@ -863,8 +862,6 @@ namespace SolnoTo.SubClass
 
             Debug.WriteLine(ConfigClass.NowData.OutPortData.OutPorttype1);
 
-            string bit1 = Buffer[7].ToString() + Buffer[6].ToString() + Buffer[5].ToString() + Buffer[4].ToString() + Buffer[3].ToString() + Buffer[2].ToString() + Buffer[1].ToString() + Buffer[0].ToString();
-
             Buffer[12] = (Byte)AssistClass.OutPortToNum(ConfigClass.NowData.OutPortData.OutPorttype1);
             Buffer[13] = (Byte)AssistClass.OutPortToNum(ConfigClass.NowData.OutPortData.OutPorttype2);
             Buffer[14] = (Byte)AssistClass.OutPortToNum(ConfigClass.NowData.OutPortData.OutPorttype3);
@@ -887,8 +884,8 @@ namespace SolnoTo.SubClass
             }
             Buffer[33] = csData;
 
-            Buffer[34] = (byte)0x0D;
-            Buffer[35] = (byte)0x0A;
+            Buffer[34] = 0x0D;
+            Buffer[35] = 0x0A;
 
             for (int i = 0; i < Buffer.Length; i++)
             {
@@ -947,8 +944,8 @@ namespace SolnoTo.SubClass
             }
             Buffer[45] = csData;
 
-            Buffer[46] = (byte)0x0D;
-            Buffer[47] = (byte)0x0A;
+            Buffer[46] = 0x0D;
+            Buffer[47] = 0x0A;
 
             Debug.WriteLine(BitConverter.ToString(Buffer));
 
@@ -1035,8 +1032,8 @@ namespace SolnoTo.SubClass
             }
             Buffer[417] = csData;
 
-            Buffer[418] = (byte)0x0D;
-            Buffer[419] = (byte)0x0A;
+            Buffer[418] = 0x0D;
+            Buffer[419] = 0x0A;
 
             for (int i = 0; i < Buffer.Length; i++)
             {
@@ -1084,8 +1081,8 @@ namespace SolnoTo.SubClass
             }
             Buffer[29] = csData;
 
-            Buffer[30] = (byte)0x0D;
-            Buffer[31] = (byte)0x0A;
+            Buffer[30] = 0x0D;
+            Buffer[31] = 0x0A;
 
             Debug.WriteLine(BitConverter.ToString(Buffer));
 
@@ -1123,8 +1120,8 @@ namespace SolnoTo.SubClass
             }
             Buffer[33] = csData;
 
-            Buffer[34] = (byte)0x0D;
-            Buffer[35] = (byte)0x0A;
+            Buffer[34] = 0x0D;
+            Buffer[35] = 0x0A;
 
             for (int i = 0; i < Buffer.Length; i++)
             {
