@@ -429,70 +429,70 @@ namespace SolnoTo.SubClass {
             sb.Append("0x00,0x00");
 
             sb.Append(",0x");
-            sb.Append(Convert.ToInt32(item.IP_1).ToString("X").PadLeft(2, '0'));
+            sb.Append(item.IP_1.ToString("X").PadLeft(2, '0'));
             sb.Append(",0x");
-            sb.Append(Convert.ToInt32(item.IP_2).ToString("X").PadLeft(2, '0'));
+            sb.Append(item.IP_2.ToString("X").PadLeft(2, '0'));
             sb.Append(",0x");
-            sb.Append(Convert.ToInt32(item.IP_3).ToString("X").PadLeft(2, '0'));
+            sb.Append(item.IP_3.ToString("X").PadLeft(2, '0'));
             sb.Append(",0x");
-            sb.Append(Convert.ToInt32(item.IP_4).ToString("X").PadLeft(2, '0'));
+            sb.Append(item.IP_4.ToString("X").PadLeft(2, '0'));
 
             sb.Append(",0x");
-            sb.Append(Convert.ToInt32(item.MASK_1).ToString("X").PadLeft(2, '0'));
+            sb.Append(item.MASK_1.ToString("X").PadLeft(2, '0'));
             sb.Append(",0x");
-            sb.Append(Convert.ToInt32(item.MASK_2).ToString("X").PadLeft(2, '0'));
+            sb.Append(item.MASK_2.ToString("X").PadLeft(2, '0'));
             sb.Append(",0x");
-            sb.Append(Convert.ToInt32(item.MASK_3).ToString("X").PadLeft(2, '0'));
+            sb.Append(item.MASK_3.ToString("X").PadLeft(2, '0'));
             sb.Append(",0x");
-            sb.Append(Convert.ToInt32(item.MASK_4).ToString("X").PadLeft(2, '0'));
+            sb.Append(item.MASK_4.ToString("X").PadLeft(2, '0'));
 
             sb.Append(",0x");
-            sb.Append(Convert.ToInt32(item.GATEWAY_1).ToString("X").PadLeft(2, '0'));
+            sb.Append(item.GATEWAY_1.ToString("X").PadLeft(2, '0'));
             sb.Append(",0x");
-            sb.Append(Convert.ToInt32(item.GATEWAY_2).ToString("X").PadLeft(2, '0'));
+            sb.Append(item.GATEWAY_2.ToString("X").PadLeft(2, '0'));
             sb.Append(",0x");
-            sb.Append(Convert.ToInt32(item.GATEWAY_3).ToString("X").PadLeft(2, '0'));
+            sb.Append(item.GATEWAY_3.ToString("X").PadLeft(2, '0'));
             sb.Append(",0x");
-            sb.Append(Convert.ToInt32(item.GATEWAY_4).ToString("X").PadLeft(2, '0'));
+            sb.Append(item.GATEWAY_4.ToString("X").PadLeft(2, '0'));
 
             sb.Append(",0x");
-            sb.Append(Convert.ToInt32(item.DNS1_1).ToString("X").PadLeft(2, '0'));
+            sb.Append(item.DNS1_1.ToString("X").PadLeft(2, '0'));
             sb.Append(",0x");
-            sb.Append(Convert.ToInt32(item.DNS1_2).ToString("X").PadLeft(2, '0'));
+            sb.Append(item.DNS1_2.ToString("X").PadLeft(2, '0'));
             sb.Append(",0x");
-            sb.Append(Convert.ToInt32(item.DNS1_3).ToString("X").PadLeft(2, '0'));
+            sb.Append(item.DNS1_3.ToString("X").PadLeft(2, '0'));
             sb.Append(",0x");
-            sb.Append(Convert.ToInt32(item.DNS1_4).ToString("X").PadLeft(2, '0'));
+            sb.Append(item.DNS1_4.ToString("X").PadLeft(2, '0'));
 
             sb.Append(",0x");
-            sb.Append(Convert.ToInt32(item.DNS2_1).ToString("X").PadLeft(2, '0'));
+            sb.Append(item.DNS2_1.ToString("X").PadLeft(2, '0'));
             sb.Append(",0x");
-            sb.Append(Convert.ToInt32(item.DNS2_2).ToString("X").PadLeft(2, '0'));
+            sb.Append(item.DNS2_2.ToString("X").PadLeft(2, '0'));
             sb.Append(",0x");
-            sb.Append(Convert.ToInt32(item.DNS2_3).ToString("X").PadLeft(2, '0'));
+            sb.Append(item.DNS2_3.ToString("X").PadLeft(2, '0'));
             sb.Append(",0x");
-            sb.Append(Convert.ToInt32(item.DNS2_4).ToString("X").PadLeft(2, '0'));
+            sb.Append(item.DNS2_4.ToString("X").PadLeft(2, '0'));
 
             sb.Append(",0x");
-            sb.Append(Convert.ToInt32(item.ServerIP_1).ToString("X").PadLeft(2, '0'));
+            sb.Append(item.ServerIP_1.ToString("X").PadLeft(2, '0'));
             sb.Append(",0x");
-            sb.Append(Convert.ToInt32(item.ServerIP_2).ToString("X").PadLeft(2, '0'));
+            sb.Append(item.ServerIP_2.ToString("X").PadLeft(2, '0'));
             sb.Append(",0x");
-            sb.Append(Convert.ToInt32(item.ServerIP_3).ToString("X").PadLeft(2, '0'));
+            sb.Append(item.ServerIP_3.ToString("X").PadLeft(2, '0'));
             sb.Append(",0x");
-            sb.Append(Convert.ToInt32(item.ServerIP_4).ToString("X").PadLeft(2, '0'));
+            sb.Append(item.ServerIP_4.ToString("X").PadLeft(2, '0'));
 
             sb.Append(",");
-            string str = item.ServerAdressName;
+            string str = item.ServerAddressName;
             Encoding encoding = Encoding.GetEncoding("Shift_JIS");
             // The server name is padded with spaces to 30 Shift_JIS bytes, so full-width
             // characters use two each. A name longer than 30 bytes gets no padding and is not cut.
             int num = 30 - encoding.GetByteCount(str);
-            string path = "";
+            string padding = "";
             for (int i = 0; i < num; i++) {
-                path += " ";
+                padding += " ";
             }
-            sb.Append(item.ServerAdressName + path);
+            sb.Append(item.ServerAddressName + padding);
 
             b.Append(sb.ToString());
             b.AppendLine(CheckSumZen(sb.ToString()));
@@ -767,10 +767,7 @@ namespace SolnoTo.SubClass {
 
             StringBuilder b = new StringBuilder();
 
-            int i = 0;
             foreach (var type in ConfigClass.DsSegment.TSegType.Rows) {
-                
-                i++;
 
                 var row = (SegDataSet.TSegTypeRow)type;
                 string header = "$SEG_DAT,0x" + row.SegID.ToString("X").PadLeft(2, '0');
@@ -779,15 +776,15 @@ namespace SolnoTo.SubClass {
 
                 foreach (var data in ConfigClass.DsSegment.TSegData.Rows) {
 
-                    var rows = (SegDataSet.TSegDataRow)data;
+                    var dataRow = (SegDataSet.TSegDataRow)data;
 
-                    if (row.SegID == rows.SegID) {
+                    if (row.SegID == dataRow.SegID) {
                         StringBuilder s = new StringBuilder();
-                        s.Append("{" + rows.SegName + "}");
+                        s.Append("{" + dataRow.SegName + "}");
                         s.AppendLine(CheckSumZen(s.ToString()));
                         b.Append(s.ToString());
                     } else {
-                        Debug.WriteLine(rows.SegName);
+                        Debug.WriteLine(dataRow.SegName);
                     }
 
                 }
@@ -891,7 +888,7 @@ namespace SolnoTo.SubClass {
 
                 // The name keeps its trailing padding spaces. A comma or colon in the name shifts
                 // the fields, because the line is split on both.
-                d.NetWorkData.ServerAdressName = nums[26].ToString();
+                d.NetWorkData.ServerAddressName = nums[26];
                 
 
             } else {
@@ -1055,10 +1052,10 @@ namespace SolnoTo.SubClass {
 
                         if(num >= 40) break;
 
-                        int num2 = e.GetByteCount(mozi);
+                        int byteCount = e.GetByteCount(mozi);
                         
                         // aとかの半角文字です
-                        if (num2 == 1) {
+                        if (byteCount == 1) {
 
                             // The second single-byte character completes the pair and moves to the
                             // next slot. The first one waits in the same slot with buff set.
@@ -1154,7 +1151,7 @@ namespace SolnoTo.SubClass {
                 d.Adms[num].EDamID1 = Convert.ToByte(nums[2], 16);
                 d.Adms[num].EDamID2 = Convert.ToByte(nums[3], 16);
                 d.Adms[num].EType = NumToEDamType(Convert.ToInt32(nums[6], 16));
-                d.Adms[num].comma = NumToCommma(Convert.ToInt32(nums[7], 16));
+                d.Adms[num].comma = NumToComma(Convert.ToInt32(nums[7], 16));
                 d.Adms[num].NumFSeisu = NumToNumFormatSe(Convert.ToInt32(nums[7], 16));
                 d.Adms[num].NumFSyou = NumToNumFormatSy(Convert.ToInt32(nums[7], 16));
                 d.Adms[num].SegNum = Convert.ToByte(nums[8], 16);
@@ -1364,7 +1361,7 @@ namespace SolnoTo.SubClass {
             if ((status & StatusBit.Middle) == StatusBit.Middle && (status & StatusBit.Long) == StatusBit.Long) st = StopTime.VeryLong;
             else if ((status & StatusBit.Long) == StatusBit.Long) st = StopTime.Long;
             else if ((status & StatusBit.Middle) == StatusBit.Middle) st = StopTime.Middle;
-            else if (0 == 0) st = StopTime.Short;
+            else st = StopTime.Short;
 
             return st;
         }
@@ -1432,7 +1429,7 @@ namespace SolnoTo.SubClass {
         }
 
         public static int EDamAreaToNum(bool e) {
-            if (e == true) return 0x0001;
+            if (e) return 0x0001;
             else  return 0x0000;
         }
 
@@ -1498,12 +1495,8 @@ namespace SolnoTo.SubClass {
         /// </summary>
         public static int OutPortToNum(byte[] b) {
 
-            int num = 0;
-
             string b8 = b[7].ToString() + b[6].ToString() + b[5].ToString() + b[4].ToString() + b[3].ToString() + b[2].ToString() + b[1].ToString() + b[0].ToString();
-            num = Convert.ToInt32(b8, 2);
-
-            return num;
+            return Convert.ToInt32(b8, 2);
         }
         #endregion
 
@@ -1513,8 +1506,6 @@ namespace SolnoTo.SubClass {
         /// outside those ranges leave their bits at zero.
         /// </summary>
         public static int NumFormatToNum(byte ki, byte se, byte sy) {
-
-            int num = 0;
 
             byte[] b = new byte[8];
 
@@ -1623,15 +1614,13 @@ namespace SolnoTo.SubClass {
             // The digits are joined from the most significant bit down, so b[7] becomes bit 7. ki
             // must be 0 or 1, because any other value adds extra digits and shifts the result.
             string b8 = b[7].ToString() + b[6].ToString() + b[5].ToString() + b[4].ToString() + b[3].ToString() + b[2].ToString() + b[1].ToString() + b[0].ToString();
-            num = Convert.ToInt32(b8, 2);
-
-            return num;
+            return Convert.ToInt32(b8, 2);
         }
 
         /// <summary>
         /// Returns bit 7 of num, which is the ki flag written by NumFormatToNum.
         /// </summary>
-        static byte NumToCommma(int num) {
+        static byte NumToComma(int num) {
 
             string bits = Convert.ToString(num, 2).PadLeft(8, '0');
             
@@ -1684,12 +1673,8 @@ namespace SolnoTo.SubClass {
         /// </summary>
         static int OutPortFormatToNum(byte[] b) {
 
-            int num = 0;
-
             string b8 = b[7].ToString() + b[6].ToString() + b[5].ToString() + b[4].ToString() + b[3].ToString() + b[2].ToString() + b[1].ToString() + b[0].ToString();
-            num = Convert.ToInt32(b8, 2);
-
-            return num;
+            return Convert.ToInt32(b8, 2);
         }
 
     }

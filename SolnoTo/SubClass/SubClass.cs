@@ -115,7 +115,7 @@ namespace SolnoTo.SubClass
         public int ServerIP_2 { get => serverIp2; set => serverIp2 = value; }
         public int ServerIP_3 { get => serverIp3; set => serverIp3 = value; }
         public int ServerIP_4 { get => serverIp4; set => serverIp4 = value; }
-        public string ServerAdressName { get => serverAddressName; set => serverAddressName = value; }
+        public string ServerAddressName { get => serverAddressName; set => serverAddressName = value; }
 
         //コンストラクタ
         public NetWorkItem()
@@ -127,7 +127,7 @@ namespace SolnoTo.SubClass
             DNS2_1 = 0; DNS2_2 = 0; DNS2_3 = 0; DNS2_4 = 0;
             ServerIP_1 = 0; ServerIP_2 = 0; ServerIP_3 = 0; ServerIP_4 = 0;
             // The server name starts as an empty string, not null.
-            ServerAdressName = "";
+            ServerAddressName = "";
         }
     }
 

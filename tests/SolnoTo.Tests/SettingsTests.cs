@@ -187,7 +187,7 @@ namespace SolnoTo.Tests
             d.EDamCh[1].Keihou2.Color = EffColor.Orange;
             d.NetWorkData.IP_4 = 10;
             d.NetWorkData.DNS2_1 = 8;
-            d.NetWorkData.ServerAdressName = "server";
+            d.NetWorkData.ServerAddressName = "server";
             d.OutPortData.OutPorttype2[0] = 1;
             d.OutPortData.OutPorteNetWork[3] = 1;
             MoziItem m = Mozi(d.Lines[39], 0, "日", MoziColor.Green);
