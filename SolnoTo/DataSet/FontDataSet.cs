@@ -36,7 +36,3 @@ namespace SolnoTo.DataSet
         }
     }
 }
-
-namespace SolnoTo.DataSet.FontDataSetTableAdapters
-{
-}

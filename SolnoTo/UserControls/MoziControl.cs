@@ -7,7 +7,6 @@ using System.Text;
 using System.Windows.Forms;
 
 using SolnoTo.SubClass;
-using SolnoTo.DataSet.FontDataSetTableAdapters;
 using SolnoTo.DataSet;
 
 namespace SolnoTo.UserControls
@@ -147,7 +146,7 @@ namespace SolnoTo.UserControls
 
                 // This must run before any drawing, since it fills _rows or the custom-character
                 // rows that the draw methods read. True means a custom three-colour character.
-                var flag = FontRowsGet();
+                var isGaizi = FontRowsGet();
 
                 using (var g = Graphics.FromImage(this._mainBmp))
                 {
@@ -155,7 +154,7 @@ namespace SolnoTo.UserControls
                     // through, and so unlit custom dots stay black.
                     g.Clear(Color.Black);
 
-                    if (flag)
+                    if (isGaizi)
                         DrawGaiLine(dFlag, g);
                     else
                         DrawDotLine(true, dFlag, g);
@@ -175,7 +174,7 @@ namespace SolnoTo.UserControls
 
                         // Custom characters get no overlay glyph, so their blink frame is the
                         // plain black bitmap.
-                        if (!flag)
+                        if (!isGaizi)
                             DrawDotLine(false, dFlag, g);
 
                         this.pnlFront.Invalidate();
@@ -188,7 +187,6 @@ namespace SolnoTo.UserControls
                 // recomputed.
                 if (this._direct)
                 {
-                    this._stopX = -1;
                     this._stopX = 0;
                 }
                 else
@@ -405,9 +403,9 @@ namespace SolnoTo.UserControls
 
             // This code range holds the custom characters, which use separate green and red planes
             // instead of a font row.
-            bool flag = (asc >= 0xF080 && asc <= 0xF0E3);
+            bool isGaizi = (asc >= 0xF080 && asc <= 0xF0E3);
 
-            if (flag)
+            if (isGaizi)
             {
                 this._gGreen = AssistClass.GetGaiGreenRow(asc);
                 this._gRed = AssistClass.GetGaiRedRow(asc);
@@ -436,18 +434,18 @@ namespace SolnoTo.UserControls
                 }
             }
 
-            return flag;
+            return isGaizi;
         }
 
         /// <summary>
         /// ドットラインの描画
         /// </summary>
-        private void DrawDotLine(bool flag, bool dFlag, Graphics g)
+        private void DrawDotLine(bool mainFrame, bool dFlag, Graphics g)
         {
             Brush mainBrush = null;
             Brush effBrush = null;
 
-            if (flag)
+            if (mainFrame)
             {
                 if (this._moziItem.EffType == Effect.None || 
                     this._moziItem.EffType == Effect.Blink)
