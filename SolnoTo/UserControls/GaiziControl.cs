@@ -17,7 +17,7 @@ namespace SolnoTo.UserControls
         public GaiziControl()
         {
             this.InitializeComponent();
-            this._GaiziBmp = new Bitmap(0x20, 0x20);
+            this._GaiziBmp = new Bitmap(32, 32);
             this._rows = new TGaizi_RedRow[1];
         }
 
@@ -38,13 +38,13 @@ namespace SolnoTo.UserControls
         {
             Brush brush;
             int x = 0;
-            for (int index = 0; index < 0x10; index++)
+            for (int index = 0; index < 16; index++)
             {
-                int num3 = int.Parse(str.Substring(index, 1));
-                int num4 = int.Parse(str2.Substring(index, 1));
-                if (num3 == 1)
+                int red = int.Parse(str.Substring(index, 1));
+                int green = int.Parse(str2.Substring(index, 1));
+                if (red == 1)
                 {
-                    if (num4 == 1)
+                    if (green == 1)
                     {
                         brush = new SolidBrush(Color.Orange);
                     }
@@ -56,7 +56,7 @@ namespace SolnoTo.UserControls
                     g.FillRectangle(brush, x + 1, y, 1, 1);
                     brush.Dispose();
                 }
-                else if (num4 == 1)
+                else if (green == 1)
                 {
                     brush = new SolidBrush(Color.Green);
                     g.FillRectangle(brush, x + 1, y, 1, 1);
@@ -68,12 +68,12 @@ namespace SolnoTo.UserControls
 
         private void DrawDotLine(Graphics g)
         {
-            for (int i = 0; i < 0x10; i++)
+            for (int i = 0; i < 16; i++)
             {
                 // Row i takes the first plane from Items[i] and the second from Items[i + 16]. The
                 // leftmost binary digit is the top bit, so it maps to column 0. For example,
                 // 0x8001 gives "1000000000000001", which lights columns 0 and 15.
-                this.DotDraw(Convert.ToString(this._GaiziItem.Items[i], 2).PadLeft(0x10, '0'), Convert.ToString(this._GaiziItem.Items[i + 0x10], 2).PadLeft(0x10, '0'), i, g);
+                this.DotDraw(Convert.ToString(this._GaiziItem.Items[i], 2).PadLeft(16, '0'), Convert.ToString(this._GaiziItem.Items[i + 16], 2).PadLeft(16, '0'), i, g);
             }
         }
 
@@ -81,8 +81,8 @@ namespace SolnoTo.UserControls
         {
             // The source starts at (-1,-1) and is drawn unscaled at (0,0), so bitmap pixel (x,y)
             // shows at control pixel (x+1,y+1).
-            Rectangle destRect = new Rectangle(-1, -1, 0x12, 0x12);
-            e.Graphics.DrawImage(this._GaiziBmp, 0, 0, destRect, GraphicsUnit.Pixel);
+            Rectangle srcRect = new Rectangle(-1, -1, 18, 18);
+            e.Graphics.DrawImage(this._GaiziBmp, 0, 0, srcRect, GraphicsUnit.Pixel);
         }
 
         /// <summary>
