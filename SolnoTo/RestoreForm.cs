@@ -15,7 +15,7 @@ namespace SolnoTo
     public class RestoreForm : Form
     {
 
-        public int _OPenType = 0;
+        public int _openType = 0;
         //バックアップ処理で作成したフォルダを復元する
 
         /// <summary>
@@ -29,12 +29,12 @@ namespace SolnoTo
         /// <summary>
         /// コンストラクタ
         /// </summary>
-        /// <param name="OPenType"></param>
-        public RestoreForm(int OPenType)
+        /// <param name="openType"></param>
+        public RestoreForm(int openType)
         {
             InitializeComponent();
 
-            this._OPenType = OPenType;
+            this._openType = openType;
         }
 
         #region サブルーチン
@@ -112,7 +112,7 @@ namespace SolnoTo
         private void btnExportStart_Click(object sender, EventArgs e)
         {
             string strTextPath;     //  復元対象フォルダ
-            string strFiledxName = "EB-BELTELIO"; //  規定値フォルダ名
+            string strFolderName = "EB-BELTELIO"; //  規定値フォルダ名
 
             strTextPath = txtPath.Text;
 
@@ -127,11 +127,11 @@ namespace SolnoTo
             }
             // Only the end of the path is compared, case-sensitively. "D:\bk\EB-BELTELIO" passes,
             // but a path ending in a separator fails.
-            if (strTextPath.EndsWith(strFiledxName) == false)
+            if (strTextPath.EndsWith(strFolderName) == false)
             {
 
                 
-                    MessageBox.Show("復元対象フォルダ名が違います。\r\nフォルダ名は【" + strFiledxName + "】を指定して下さい。", "フォルダ名エラー", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    MessageBox.Show("復元対象フォルダ名が違います。\r\nフォルダ名は【" + strFolderName + "】を指定して下さい。", "フォルダ名エラー", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     txtPath.Focus();
                     return;
 
@@ -140,7 +140,7 @@ namespace SolnoTo
             /*
              * 復元対象フォルダを初期化する
              */
-            string strSorce = txtPath.Text;
+            string strSource = txtPath.Text;
             string strDestPath = ConfigClass.SaveFolder;
             string strTempPath = strDestPath + ".restore";
 
@@ -148,7 +148,7 @@ namespace SolnoTo
             // settings folder itself chosen as the backup, leaves the settings as they were.
             if (System.IO.Directory.Exists(strTempPath))
                 System.IO.Directory.Delete(strTempPath, true);
-            RestoreForm.CopyDirectory(strSorce, strTempPath, true);
+            RestoreForm.CopyDirectory(strSource, strTempPath, true);
             if (System.IO.Directory.Exists(ConfigClass.SaveFolder))
             {
                 // The settings folder is then removed so that files missing from the backup do
