@@ -198,17 +198,9 @@ namespace SolnoTo
                 // 2 as SD card.
                 ConfigClass.DataExchange = 0;
             }
-            var f_m = new MessageForm("保存しました");
-            try
+            using (var f_m = new MessageForm("保存しました"))
             {
                 f_m.ShowDialog();
-            }
-            finally
-            {
-                if (f_m != null)
-                {
-                    f_m.Dispose();
-                }
             }
         }
 
